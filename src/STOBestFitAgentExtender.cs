@@ -50,8 +50,8 @@ namespace Sage.Windows.Forms.AOF.STO
 						int firstSectionLength = Convert.ToInt32(searchSections[0]["Length"]);
 						int maxLengthFromSections = GetMaxUnformattedLength(searchSections);
 						// The shortest first section still leaves the remaining sections room for
-						// the rest. Example: sections 3,2,2 (max 7) with 6 typed gives 6-(7-3)=3,
-						// so only length 3 is tried.
+						// the rest. Example: sections 3,2,2 (max 7) with 6 typed gives 6-(7-3)=2,
+						// so lengths 2 and 3 are tried.
 						int firstTry = Math.Max(1, testString.Length - (maxLengthFromSections - firstSectionLength));
 
 						for (int testLength = firstTry; testLength <= firstSectionLength; testLength++)
