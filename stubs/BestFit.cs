@@ -83,11 +83,6 @@ namespace Sage.Windows.Forms.AOF
 			_dataFields[control] = dataField;
 		}
 
-		public string GetDataField(Control control)
-		{
-			return (string)_dataFields[control];
-		}
-
 		public string GetSourceTableName(object sender)
 		{
 			return GetDataFieldPart(sender, 0);
