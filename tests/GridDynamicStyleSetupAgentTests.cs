@@ -31,7 +31,7 @@ namespace Sage.Windows.Forms.AOF.STO.Tests
 		public void CellsWhoseRowMeetsAFilterCarryItsStyleInTheIndexerAndWhenPainted()
 		{
 			_agent.Activate(_workingSet);
-			AssertStyledByFilters(delegate(int rowIndex, int colIndex) { return _grid[rowIndex, colIndex]; });
+			AssertStyledByFilters(IndexerStyle);
 
 			Hashtable painted = new Hashtable();
 			_grid.PrepareViewStyleInfo += delegate(object sender, GridPrepareViewStyleInfoEventArgs e)
@@ -53,10 +53,10 @@ namespace Sage.Windows.Forms.AOF.STO.Tests
 			_agent.Activate(_workingSet);
 
 			_grid.Model.MoveCols(2, 1, 1);
-			AssertStyledByFilters(delegate(int rowIndex, int colIndex) { return _grid[rowIndex, colIndex]; });
+			AssertStyledByFilters(IndexerStyle);
 
 			_grid.DataSource = Jobs("Closed", "JobNumber", "Amount");
-			AssertStyledByFilters(delegate(int rowIndex, int colIndex) { return _grid[rowIndex, colIndex]; });
+			AssertStyledByFilters(IndexerStyle);
 		}
 
 		[Fact]
@@ -102,6 +102,11 @@ namespace Sage.Windows.Forms.AOF.STO.Tests
 					Assert.Equal(row != null && (bool)row["Closed"] ? Color.Gray : Color.Empty, style.TextColor);
 				}
 			}
+		}
+
+		private GridStyleInfo IndexerStyle(int rowIndex, int colIndex)
+		{
+			return _grid[rowIndex, colIndex];
 		}
 
 		private static DataTable Jobs(params string[] columnOrder)
