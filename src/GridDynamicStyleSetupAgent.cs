@@ -89,6 +89,14 @@ namespace Sage.Windows.Forms.AOF.STO
         public void EvaluateStyles()
         {
             // Needed since the GridDataBoundGrid can be replaced via data desktop dock
+            GridDataBoundGrid grid = (GridDataBoundGrid)workingSet.GetValue(_gridName);
+            if (grid != _grid)
+            {
+                // The handlers move to the new grid, so it is styled and the old one is let go.
+                RemoveEventHandlers();
+                _grid = grid;
+                AddEventHandlers();
+            }
             _criteria = (ArrayList)workingSet.GetValue(_criteriaID);
 
             // The style list must be rebuilt before compiling, because ChooseStyle receives
@@ -172,6 +180,18 @@ namespace Sage.Windows.Forms.AOF.STO
             _grid.CurrentCellValidated += new EventHandler(_grid_CurrentCellValidated);
 
             _grid.CurrentCellAcceptedChanges += new System.ComponentModel.CancelEventHandler(_grid_CurrentCellAcceptedChanges);
+        }
+
+        private void RemoveEventHandlers()
+        {
+            _grid.Model.QueryCellInfo -= new GridQueryCellInfoEventHandler(Model_QueryCellInfo);
+            _grid.PrepareViewStyleInfo -= new GridPrepareViewStyleInfoEventHandler(_grid_PrepareViewStyleInfo);
+            _grid.Model.ColsMoved -= new GridRangeMovedEventHandler(Model_ColsMoved);
+            _grid.Model.ColsRemoved -= new GridRangeRemovedEventHandler(Model_ColsRemoved);
+            _grid.Model.ColsInserted -= new GridRangeInsertedEventHandler(Model_ColsInserted);
+            _grid.Model.CellModelsChanged -= new System.ComponentModel.CollectionChangeEventHandler(Model_CellModelsChanged);
+            _grid.CurrentCellValidated -= new EventHandler(_grid_CurrentCellValidated);
+            _grid.CurrentCellAcceptedChanges -= new System.ComponentModel.CancelEventHandler(_grid_CurrentCellAcceptedChanges);
         }
 
         private void _grid_CurrentCellAcceptedChanges(object sender, System.ComponentModel.CancelEventArgs e)
@@ -339,6 +359,13 @@ namespace Sage.Windows.Forms.AOF.STO
             {
                 _cleanWaterMarksTimer.Stop();
                 _cleanWaterMarksTimer.Dispose();
+
+                // The timer frees the cached handles only in batches, so the rest are freed here.
+                foreach (ImageHolder image in _waterMarks.Values)
+                {
+                    DeleteObject(image.ImageHandle);
+                }
+                _waterMarks.Clear();
             }
         }
 

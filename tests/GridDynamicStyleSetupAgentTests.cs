@@ -73,6 +73,19 @@ namespace Sage.Windows.Forms.AOF.STO.Tests
 		}
 
 		[Fact]
+		public void EvaluateStylesStylesAGridThatReplacedTheFirst()
+		{
+			_agent.Activate(_workingSet);
+			_grid = new GridDataBoundGrid();
+			_grid.DataSource = Jobs("JobNumber", "Amount", "Closed");
+			_workingSet.SetValue("Grid", _grid);
+
+			_agent.EvaluateStyles();
+
+			AssertStyledByFilters(IndexerStyle);
+		}
+
+		[Fact]
 		public void ActivateRejectsCriteriaThatDoNotCompileAndAGridOfAnotherType()
 		{
 			_workingSet.SetValue("StyleCriteria", Filters(Filter("Amount", "[Amount] >", null, Color.Red)));
