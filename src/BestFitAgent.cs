@@ -12,8 +12,7 @@ namespace Sage.Windows.Forms.AOF.STO
 		{
 			// This extender supplies the formatted-code suggestions used by the base best-fit
 			// logic.
-			STOBestFitAgentExtender extender = new STOBestFitAgentExtender();
-			base.Extender = extender;
+			base.Extender = new STOBestFitAgentExtender();
 		}
 	}
 }

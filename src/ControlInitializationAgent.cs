@@ -128,10 +128,9 @@ namespace Sage.Windows.Forms.AOF.STO
             }
             set
             {
-                MetaDataSource propertyValue = value;
                 // The two enums are mapped member by member; a value outside the listed members
                 // leaves _connectionType unchanged.
-                switch (propertyValue)
+                switch (value)
                 {
                     case MetaDataSource.AccountingDataFolder:
                         _connectionType = MetaDataLoader.ConnectionType.AccountingDataFolder;

@@ -10,8 +10,7 @@ namespace Sage.Windows.Forms.AOF.STO
 		public GridReadOnlyAgent() : base()
 		{
 			// The read-only grid uses the formatted-code best-fit agent, not the base one.
-			BestFitAgent agent = new BestFitAgent();
-			base.SetBestFitAgent(agent);
+			base.SetBestFitAgent(new BestFitAgent());
 		}
 	}
 }
